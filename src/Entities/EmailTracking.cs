@@ -23,6 +23,7 @@ namespace EmailServer.DATA.Entities
         public string? IdMailgun { get; set; }
         void IConfigurableEntity.Config(ModelBuilder modelBuilder)
         {
+            modelBuilder.Entity<EmailTracking>().Property(s => s.FechaRegistro).HasColumnType("timestamp without time zone");
         }
     }
     public sealed class EmailTrackingEstado : SmartEnum<EmailTrackingEstado>
