@@ -147,8 +147,8 @@ namespace EmailServer.DATA.Tests
             var tres = (await Queue("<3@mailgun>", 1, 3)).Id;
             var sinId = (await Queue(trackings: 1)).Id;
 
-            var enviados = (await _emails.GetEmailsEnviadosAsync()).Select(s => s.Id).ToList();
-            var aceptados = (await _emails.GetEmailsAcepDelivAsync()).Select(s => s.Id).ToList();
+            var enviados = (await _emails.GetEmailsEnviadosAsync()).Select(s => s.Id).Order().ToList();
+            var aceptados = (await _emails.GetEmailsAcepDelivAsync()).Select(s => s.Id).Order().ToList();
 
             Assert.Equal(new[] { uno, dos }, enviados.Intersect(new[] { uno, dos, tres, sinId }));
             Assert.Equal(new[] { uno }, aceptados.Intersect(new[] { uno, dos, tres, sinId }));
