@@ -42,7 +42,7 @@ namespace EmailServer.DATA.Class
             {
                 return null;
             }
-            var usercalimns = new[] {
+            var userClaims = new[] {
                                     new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name", usuario.Id.ToString()),
                                     new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier", Guid.NewGuid().ToString())
             };
@@ -52,7 +52,7 @@ namespace EmailServer.DATA.Class
             var expiration = DateTime.Now.AddMinutes(EXPIRY_DURATION_MINUTES);
             var jwtSecurityToken = new JwtSecurityToken(
 
-                claims: usercalimns,
+                claims: userClaims,
                 expires: expiration,
                 signingCredentials: signinCredentials
             );
