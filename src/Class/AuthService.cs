@@ -43,8 +43,8 @@ namespace EmailServer.DATA.Class
                 return null;
             }
             var userClaims = new[] {
-                                    new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name", usuario.Id.ToString()),
-                                    new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier", Guid.NewGuid().ToString())
+                                    new Claim(ClaimTypes.Name, usuario.Id.ToString()),
+                                    new Claim(ClaimTypes.NameIdentifier, Guid.NewGuid().ToString())
             };
 
             var skey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(_configuration["JWT:key"]!));
