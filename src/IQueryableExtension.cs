@@ -38,9 +38,8 @@ namespace EmailServer.DATA
             {
                 if (result.RowCount > 0)
                 {
-                    var skip = result.Skip;
                     // Skip uses the clamped page, so a page past the end returns the last page.
-                    result.Results = query.Skip(skip).Take(result.PageSize).ToArray();
+                    result.Results = query.Skip(result.Skip).Take(result.PageSize).ToArray();
                 }
             }
             catch (Exception)
